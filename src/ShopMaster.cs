@@ -129,6 +129,7 @@ public class ShopMaster : MonoBehaviour
             if (shopIndex == 0)
             {
                 playerController.Heal(1);
+                statusHud.SetHearts(playerController.health, playerController.maxHealth);
                 // Once health is full, further healing is blocked until the next ShowSelection.
                 if(playerController.health == playerController.maxHealth)
                 {
