@@ -114,13 +114,17 @@ public class Scene
         if (type.IsEnum) return Enum.Parse(type, json.GetString());
         if (type.IsArray)
         {
-            var items = json.EnumerateArray().Select(item => FromJson(item, type.GetElementType())).ToArray();
-            var array = Array.CreateInstance(type.GetElementType(), items.Length);
-            Array.Copy(items, array, items.Length);
-            return array;
+            return Typed(type.GetElementType(), json.EnumerateArray().Select(item => FromJson(item, type.GetElementType())).ToArray());
         }
         if (json.ValueKind == JsonValueKind.Object) return FillFromJson(Activator.CreateInstance(type), json);
         return json.Deserialize(type);
+    }
+
+    static Array Typed(Type element, object[] items)
+    {
+        var array = Array.CreateInstance(element, items.Length);
+        Array.Copy(items, array, items.Length);
+        return array;
     }
 
     static Sprite Placeholder(string name)
@@ -133,15 +137,17 @@ public class Scene
         var mainMenu = Canvas("MainMenu");
         var room = Canvas("Room");
         var battle = Canvas("Battle");
+        var upgrade = Canvas("Upgrade");
+        var shop = Canvas("Shop");
         var roomScene = Root("RoomScene");
         var battleScene = Root("BattleScene");
-        shown.AddRange(new[] { mainMenu, room, battle, Canvas("Upgrade"), Canvas("Shop"), roomScene, battleScene });
+        shown.AddRange(new[] { mainMenu, room, battle, upgrade, shop, roomScene, battleScene });
 
         Share(mainMenu.AddComponent<MainMenuMaster>());
         Share(room.AddComponent<BlockMaster>());
         Share(battle.AddComponent<BattleMaster>());
-        Share(shown[3].AddComponent<UpgradeMaster>());
-        Share(shown[4].AddComponent<ShopMaster>());
+        Share(upgrade.AddComponent<UpgradeMaster>());
+        Share(shop.AddComponent<ShopMaster>());
         Share(Child("Player", room.transform).AddComponent<PlayerController>());
         Share(Child("EventHud", room.transform).AddComponent<EventHud>());
         Share(Child("DeckView", room.transform).AddComponent<DeckViewUI>());
@@ -235,7 +241,7 @@ public class Scene
         if (Inside.TryGetValue(field.Name, out var container) && component.GetType().GetField(container) is FieldInfo holder)
         {
             var held = Ensure(component, holder);
-            parent = held as Transform ?? (held as GameObject)?.transform ?? ((Component)held).transform;
+            parent = held is GameObject holderObject ? holderObject.transform : ((Component)held).transform;
         }
 
         if (type.IsArray)
@@ -243,17 +249,9 @@ public class Scene
             var element = type.GetElementType();
             if (typeof(ScriptableObject).IsAssignableFrom(element))
             {
-                var all = assets.Values.Where(element.IsInstanceOfType).ToArray();
-                var list = Array.CreateInstance(element, all.Length);
-                Array.Copy(all, list, all.Length);
-                return list;
+                return Typed(element, assets.Values.Where(element.IsInstanceOfType).ToArray());
             }
-            var array = Array.CreateInstance(element, Sizes.GetValueOrDefault(field.Name));
-            for (int i = 0; i < array.Length; i++)
-            {
-                array.SetValue(Make(element, $"{field.Name}[{i}]", parent), i);
-            }
-            return array;
+            return Typed(element, Enumerable.Range(0, Sizes.GetValueOrDefault(field.Name)).Select(i => Make(element, $"{field.Name}[{i}]", parent)).ToArray());
         }
         if (type == typeof(GameObject) || type == typeof(Transform) || typeof(Component).IsAssignableFrom(type))
         {
