@@ -55,6 +55,13 @@ public class Scene
     static readonly Dictionary<string, string> Labels = new Dictionary<string, string> {
         ["levelUpPrompt"] = "Level up!", ["finishMenuObject"] = "Victory!", ["gameOverObject"] = "Game over" };
 
+    /// <summary>
+    /// Presses that a Button field of the component stands for: as in the engine, they go through
+    /// only while that button is interactable.
+    /// </summary>
+    static readonly Dictionary<string, string> Buttons = new Dictionary<string, string> {
+        ["BattleActionSelection.ClickSignSide"] = "signButton", ["BattleActionSelection.ClickEffectSide"] = "effectButton" };
+
     public readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
     readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
     /// <summary>
@@ -315,7 +322,7 @@ public class Scene
 
     /// <summary>
     /// Calls "Component.Method [number]" on the scene's component of that type, as a button's
-    /// onClick does, then runs frames until nothing waits.
+    /// onClick does, unless that button is disabled, then runs frames until nothing waits.
     /// </summary>
     public void Press(string line)
     {
@@ -325,6 +332,11 @@ public class Scene
         var arguments = words.Skip(1).Select(word => (object)int.Parse(word)).ToArray();
         var method = target?.GetType().GetMethods().FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == arguments.Length);
         if (method == null) throw new ArgumentException("nothing to call for: " + line);
+        if (Buttons.TryGetValue(words[0], out var button) && target.GetType().GetField(button).GetValue(target) is Button { interactable: false })
+        {
+            Console.WriteLine($"{words[0]}: the button {button} is disabled, nothing happens");
+            return;
+        }
         method.Invoke(target, arguments);
         Run();
     }

@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void APlayedSignHitsBothHealthBarsByCalculateDamageAndCancelPlaysNothing()
+    public void APlayedSignHitsBothHealthBarsByCalculateDamageAndCancelOrADisabledEffectPlaysNothing()
     {
         var scene = NewRun();
         var player = scene.Get<PlayerController>();
@@ -177,9 +177,17 @@ public class JobTests
         Assert.Equal(3, Field<List<Card>>(battle, "hand").Count);
         Assert.Equal("0", battle.graveCountText.text);
 
-        var card = Field<List<Card>>(battle, "hand")[0];
+        // The effect side of a card with no effect is a disabled button: pressing it changes nothing.
+        var hand = Field<List<Card>>(battle, "hand");
+        int plain = hand.FindIndex(c => c.effectSide == null);
+        scene.Press("BattleMaster.PickCard " + plain);
+        scene.Press("BattleActionSelection.ClickEffectSide");
+        Assert.Contains("selectScreen", scene.Screen());
+        Assert.Equal((3, "0"), (hand.Count, battle.graveCountText.text));
+
+        var card = hand[plain];
         card.signSide.CalculateDamage((CardSignData)scene.assets["GUN"], out int playerDamage, out int enemyDamage);
-        PlaySign(scene, 0);
+        scene.Press("BattleActionSelection.ClickSignSide");
 
         Assert.Equal(3 - playerDamage, player.health);
         Assert.Equal(3 - playerDamage, FullHearts(battle.playerHealthBar));
