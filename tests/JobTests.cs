@@ -170,15 +170,14 @@ public class JobTests
         var battle = scene.Get<BattleMaster>();
         Fight(scene, RoomData.RoomType.FIGHT, 3, "GUN");
         Assert.Equal(3, Count(scene.Screen(), "handTemplater/CardSplitUI\\(Clone\\)/cardNameText"));
+        var hand = Field<List<Card>>(battle, "hand");
 
         scene.Press("BattleMaster.PickCard 0");
         scene.Press("BattleActionSelection.ClickCancel");
         Assert.DoesNotContain("selectScreen", scene.Screen());
-        Assert.Equal(3, Field<List<Card>>(battle, "hand").Count);
-        Assert.Equal("0", battle.graveCountText.text);
+        Assert.Equal((3, "0"), (hand.Count, battle.graveCountText.text));
 
         // The effect side of a card with no effect is a disabled button: pressing it changes nothing.
-        var hand = Field<List<Card>>(battle, "hand");
         int plain = hand.FindIndex(c => c.effectSide == null);
         scene.Press("BattleMaster.PickCard " + plain);
         scene.Press("BattleActionSelection.ClickEffectSide");
