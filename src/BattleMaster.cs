@@ -252,10 +252,11 @@ public class BattleMaster : MonoBehaviour
             selectedCardUI.gameObject.SetActive(true);
             handUIObject.SetActive(false);
 
-            // Playing a sign discards the whole hand, including the played card, to the grave.
+            // Playing a sign discards the whole hand, including the played card, to the grave; the
+            // stand-in PASS card is not part of the deck and is dropped.
             for (int i = 0; i < hand.Count; i++)
             {
-                if (hand[i] != null)
+                if (hand[i] != null && hand[i].signSide != passCard)
                     playerGrave.Add(hand[i]);
             }
 

@@ -84,6 +84,8 @@ public class RuleTests
         int health = scene.Get<PlayerController>().health;
         PlaySign(scene, 0);
         Assert.Equal(health - 1, scene.Get<PlayerController>().health);
+        // The pass card leaves with the round: the next hand is the one real card, drawn back from the grave.
+        Assert.Equal(("0", "0"), (battle.deckCountText.text, battle.graveCountText.text));
     }
 
     [Fact]
