@@ -37,6 +37,7 @@ public class PlayerController : MonoBehaviour {
     }
 
     public void Initialize() {
+        level = 1;
         maxHealth = 3;
         health = maxHealth;
         bonusMoney = 0;
