@@ -349,51 +349,50 @@ public class BattleMaster : MonoBehaviour
         battleObject.SetActive(false);
 
         yield return new WaitForSeconds(0.5f);
-        // CalculateDamage's out order is player then enemy damage; here the first is damage the
-        // player takes, the second damage dealt to the enemy.
-        playerSelected.signSide.CalculateDamage(enemySelected, out int enemyGetDamage, out int playerGetDamage);
+        // playerDamage is the damage the player takes, enemyDamage the damage dealt to the enemy.
+        playerSelected.signSide.CalculateDamage(enemySelected, out int playerDamage, out int enemyDamage);
 
         // Defense matching the enemy sign reduces incoming damage; if it exceeds the hit, the
         // result goes negative and is applied as healing below.
-        if (enemyGetDamage > 0 && playerDefenses[(int)enemySelected.sign] > 0)
+        if (playerDamage > 0 && playerDefenses[(int)enemySelected.sign] > 0)
         {
-            enemyGetDamage -= playerDefenses[(int)enemySelected.sign];
+            playerDamage -= playerDefenses[(int)enemySelected.sign];
         }
 
         // Healing only pays out on a round where the player deals damage, taking one off incoming
         // damage (e.g. 0 incoming becomes a 1 heal).
-        if (playerHealing && playerGetDamage > 0)
+        if (playerHealing && enemyDamage > 0)
         {
-            enemyGetDamage--;
+            playerDamage--;
         }
 
-        if (enemyGetDamage > 0)
+        if (playerDamage > 0)
         {
             playerSpriteRend.transform.DOShakePosition(0.4f, 0.5f, 15, 90f, false, true);
-            playerController.TakeDamage(enemyGetDamage);
+            playerController.TakeDamage(playerDamage);
             playerHealthBar.SetHearts(playerController.health, playerController.maxHealth);
         }
-        else if (enemyGetDamage < 0)
+        else if (playerDamage < 0)
         {
-            playerController.Heal(-enemyGetDamage);
+            playerController.Heal(-playerDamage);
             playerHealthBar.SetHearts(playerController.health, playerController.maxHealth);
         }
 
         // A boost is used up whenever its sign is played, even if the clash dealt no damage.
         if (playerSelected.signSide.sign != CardSignData.Sign.PASS && playerBoosts[(int)playerSelected.signSide.sign] != 0)
         {
-            if (playerGetDamage > 0)
+            if (enemyDamage > 0)
             {
-                playerGetDamage += playerBoosts[(int)playerSelected.signSide.sign];
+                enemyDamage += playerBoosts[(int)playerSelected.signSide.sign];
             }
 
             playerBoosts[(int)playerSelected.signSide.sign] = 0;
         }
 
-        if (playerGetDamage > 0)
+        if (enemyDamage > 0)
         {
             enemySpriteRend.transform.DOShakePosition(0.4f, 0.5f, 15, 90f, false, true);
-            enemyHealth -= playerGetDamage;
+            enemyHealth -= enemyDamage;
             enemyHealthBar.SetHearts(enemyHealth, enemy.maxHealth);
         }
 
